@@ -197,7 +197,7 @@ public class SoundManager : MonoBehaviour
     /// <summary>
     /// An index past the end of the clip array returns silently. A negative index is not guarded.
     /// </summary>
-    public void PlaySource1Clip(int clipindex, float delayy)
+    public void PlaySource1Clip(int clipindex, float delayy = 0)
     {
 		if (clipindex >= source1clips.Length)
 			return;

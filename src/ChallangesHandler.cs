@@ -80,6 +80,7 @@ public class ChallangesHandler : MonoBehaviour
             return;
         }
         challengeUI.SetActive(true);
+        UIHandler.Instance.StartGame(true);
   
     }
     private void RunTimer()

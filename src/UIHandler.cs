@@ -192,7 +192,7 @@ public class UIHandler : MonoBehaviour
        public void Fail()
     {
         Debug.Log("Fail "+GameManager.Score +"  "+GameManager.isHelpLevel);
-        if(!GameManager.isHelpLevel)
+        if(!GameManager.isHelpLevel && totalContinues<3)
         {
             startTimer = true;
         }
@@ -271,6 +271,8 @@ public class UIHandler : MonoBehaviour
     {
         startTimer = false;
         Instance.CancelInvoke("Fail");
+        if(AdManager.instance)
+            AdManager.instance.ShowRewardedVideo(adu);
     }
 
     public void ShowGiftButton(int val)

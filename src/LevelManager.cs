@@ -46,7 +46,7 @@ public class LevelManager : MonoBehaviour
     private PlayerController _player;
 
 
-    private GameObject targetSet;
+    private static GameObject targetSet;
     
     [SerializeField]
     private Transform upgradeContainer;

@@ -16,7 +16,8 @@ static class Game
     public static void Clean()
     {
         ResetStatics();
-        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "game-tests-prefs.json");
+        File.Delete(PlayerPrefs.path);
     }
 
     // The game's static fields as they were before anything ran, to be put back before each start.

@@ -41,6 +41,14 @@ static class Game
         return Program.Screen();
     }
 
+    // A start by a player who has seen the tutorial, so Play and Challenges lead to the game.
+    public static string StartTutorialSeen()
+    {
+        Clean();
+        PlayerPrefs.SetInt(GameEnums.helpShowed, 1);
+        return Start(false);
+    }
+
     public static string Do(params string[] commands)
     {
         var screen = "";

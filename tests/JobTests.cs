@@ -154,9 +154,7 @@ public class JobTests
     [Fact]
     public void ChallengesOpenTheirPopupPlayAndUnlockTheNext()
     {
-        Clean();
-        PlayerPrefs.SetInt(GameEnums.helpShowed, 1);
-        Start(false);
+        StartTutorialSeen();
         var screen = Do("click Challenges");
         Assert.Contains("Challenge 9: 9", screen);
         Assert.Contains("Challenge 1 | Unlock", Buttons(screen));
@@ -226,9 +224,7 @@ public class JobTests
 
     static string Play()
     {
-        Clean();
-        PlayerPrefs.SetInt(GameEnums.helpShowed, 1);
-        Start(false);
+        StartTutorialSeen();
         return Do("click Play", "wait 1.2");
     }
 }

@@ -83,9 +83,7 @@ public class RuleTests
     [Fact]
     public void TheFourthFailGoesStraightToGameOverAndPaysOnce()
     {
-        Clean();
-        PlayerPrefs.SetInt(GameEnums.helpShowed, 1);
-        Start(false);
+        StartTutorialSeen();
         Do("click Play", "wait 1.2", "tap", "wait 0.4");
         TapOver("Danger");
         for (int i = 0; i < 3; i++)
@@ -105,9 +103,7 @@ public class RuleTests
     [Fact]
     public void AfterASetsLastStageANewSetGoesOnWithTheStageNumber()
     {
-        Clean();
-        PlayerPrefs.SetInt(GameEnums.helpShowed, 1);
-        Start(false);
+        StartTutorialSeen();
         Assert.Contains("Title: STAGE 1", Do("click Play", "wait 1.2"));
         LevelManager.currentLevel = UIHandler._Manager._levelManager.totalLevelsHave() - 1;
         UIHandler.Instance.NextStage();
@@ -119,9 +115,7 @@ public class RuleTests
     [Fact]
     public void ASliceShowsTheColourOfItsStrengthAndItsLevelColourAtOne()
     {
-        Clean();
-        PlayerPrefs.SetInt(GameEnums.helpShowed, 1);
-        Start(false);
+        StartTutorialSeen();
         Do("click Play", "wait 1.2");
         var slice = UnityEngine.Object.FindObjectsOfType<OrbitSlice>().Single(s => s.strength == 2);
         var arc = slice.GetComponentInChildren<SpriteRenderer>();

@@ -75,8 +75,7 @@ namespace UnityEngine
         internal override float Cast(Vector3 o, Vector3 d, float distance)
         {
             var c = transform.position;
-            var s = transform.localScale;
-            for (var p = transform.parent; !(p is null); p = p.parent) s = Vector3.Scale(s, p.localScale);
+            var s = transform.LossyScale;
             float r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
             float fx = o.x - c.x, fy = o.y - c.y, b = fx * d.x + fy * d.y, k = fx * fx + fy * fy - r * r;
             if (k <= 0) return 0;

@@ -189,7 +189,7 @@ namespace UnityEngine
         public int GetSiblingIndex() => Siblings.IndexOf(this);
 
         float WorldAngle => m_Angle + (m_Parent is null ? 0 : m_Parent.WorldAngle);
-        Vector3 LossyScale => m_Parent is null ? localScale : Vector3.Scale(localScale, m_Parent.LossyScale);
+        internal Vector3 LossyScale => m_Parent is null ? localScale : Vector3.Scale(localScale, m_Parent.LossyScale);
 
         public Vector3 position
         {

@@ -60,6 +60,22 @@ public class RuleTests
     }
 
     [Fact]
+    public void AFailedChallengeRetriesIntoTheChallengesPageWhenItsCountdownEnds()
+    {
+        Clean();
+        PlayerPrefs.SetInt(GameEnums.helpShowed, 1);
+        PlayerPrefs.SetInt(GameEnums.challangesCompleted, 6);
+        Start(false);
+        Assert.Contains("Title: CHALLENGE 6", Do("click Challenges", "click Challenge 6", "click Start", "wait 1.1"));
+        TapOver("Danger");
+        Assert.StartsWith("== Continue", Do("wait 1.5"));
+        var screen = Do("wait 8");
+        Assert.StartsWith("== Challenges", screen);
+        Assert.Contains("Challenge Gift 1 Timer", screen);
+        Assert.Equal(0, PlayerPrefs.GetInt(GameEnums.totalCoins));
+    }
+
+    [Fact]
     public void ASkinWithoutEnoughCoinsStaysLocked()
     {
         Clean();

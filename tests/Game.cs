@@ -42,10 +42,11 @@ static class Game
     }
 
     // A start by a player who has seen the tutorial, so Play and Challenges lead to the game.
-    public static string StartTutorialSeen()
+    public static string StartTutorialSeen(int challengesUnlocked = 1)
     {
         Clean();
         PlayerPrefs.SetInt(GameEnums.helpShowed, 1);
+        PlayerPrefs.SetInt(GameEnums.challangesCompleted, challengesUnlocked);
         return Start(false);
     }
 

@@ -43,10 +43,7 @@ public class RuleTests
     [Fact]
     public void AChallengeIsItsSlideOnItsPageAndOnlyTheNewestUnlocksTheNext()
     {
-        Clean();
-        PlayerPrefs.SetInt(GameEnums.helpShowed, 1);
-        PlayerPrefs.SetInt(GameEnums.challangesCompleted, 11);
-        Start(false);
+        StartTutorialSeen(11);
         var screen = Do("click Challenges", "scroll Challenge Pages 1");
         Assert.Contains("Challenge 11 | Unlock", Buttons(screen));
         Assert.Contains("Popup Title: Challenge 11", Do("click Challenge 11"));
@@ -62,10 +59,7 @@ public class RuleTests
     [Fact]
     public void AFailedChallengeRetriesIntoTheChallengesPageWhenItsCountdownEnds()
     {
-        Clean();
-        PlayerPrefs.SetInt(GameEnums.helpShowed, 1);
-        PlayerPrefs.SetInt(GameEnums.challangesCompleted, 6);
-        Start(false);
+        StartTutorialSeen(6);
         Assert.Contains("Title: CHALLENGE 6", Do("click Challenges", "click Challenge 6", "click Start", "wait 1.1"));
         TapOver("Danger");
         Assert.StartsWith("== Continue", Do("wait 1.5"));

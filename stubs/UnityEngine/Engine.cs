@@ -43,7 +43,6 @@ namespace UnityEngine
         public static void LoadScene(string name)
         {
             foreach (var root in roots.ToList()) Destroy(root.gameObject);
-            roots.Clear();
             activeScene = name;
             loadTime = time;
             pendingScene = null;

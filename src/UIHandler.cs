@@ -195,6 +195,8 @@ public class UIHandler : MonoBehaviour
         if(!GameManager.isHelpLevel && totalContinues<3)
         {
             startTimer = true;
+            timerVal = 7;
+            continueBtn.interactable = true;
         }
         ShowScores();
         // After three continues the continue page is skipped and the retry page opens a second
@@ -477,9 +479,10 @@ public class UIHandler : MonoBehaviour
 
     public void ShowFail()
     {
+        cancelTimer();
         if(!GameManager.isChallengeMode)
         {
-            ShowPage(4);
+            StartCoroutine(ShowRetryPage(0));
         }
         else
         {

@@ -57,12 +57,12 @@ static class Game
         return screen;
     }
 
-    // Waits until the ball has been over a slice with this tag for a second, then taps.
+    // Waits until the ball has been over a slice with this tag on its dive to the centre for a second, then taps.
     public static string TapOver(string tag)
     {
         var ball = Find<PlayerController>("Ball").transform;
         for (int over = 0, i = 0; over < 50 && i < 5000; i++, Engine.Frame())
-            over = Physics2D.RaycastAll(ball.position, -ball.up, 4).FirstOrDefault(h => h.collider.gameObject.layer != 8).collider?.tag == tag ? over + 1 : 0;
+            over = Physics2D.RaycastAll(ball.position, -ball.position, 8).FirstOrDefault(h => h.collider.gameObject.layer != 8).collider?.tag == tag ? over + 1 : 0;
         return Do("tap", "wait 0.2");
     }
 

@@ -111,6 +111,33 @@ public class RuleTests
     }
 
     [Fact]
+    public void ARunEndedByNoThanksOrByItsCountdownLeavesTheNextRunAFullCountdown()
+    {
+        StartTutorialSeen();
+        string FailARun()
+        {
+            UnityEngine.Random.InitState(1);
+            Do("click Play", "wait 1.2", "tap", "wait 0.4");
+            TapOver("Danger");
+            return Do("wait 1.3");
+        }
+        FailARun();
+        Assert.StartsWith("== Game Over", Do("click No Thanks"));
+        Assert.StartsWith("== Menu", Do("click Home", "wait 10"));
+        Assert.Equal(2, PlayerPrefs.GetInt(GameEnums.totalCoins));
+        for (int run = 0; run < 2; run++)
+        {
+            var screen = FailARun();
+            Assert.StartsWith("== Continue", screen);
+            Assert.Contains("Timer: 6", screen);
+            Assert.Contains("buttons: Continue", screen);
+            if (run == 0) Assert.StartsWith("== Menu", Do("wait 9", "click Home", "wait 10"));
+        }
+        Assert.StartsWith("== Game", Do("click Continue", "wait 0.3"));
+        Assert.Equal(2, UIHandler.totalFails);
+    }
+
+    [Fact]
     public void AfterASetsLastStageANewSetGoesOnWithTheStageNumber()
     {
         StartTutorialSeen();

@@ -50,6 +50,13 @@ static class Game
         return Start(false);
     }
 
+    // A game played from the menu by that player, once the first stage is on.
+    public static string Play()
+    {
+        StartTutorialSeen();
+        return Do("click Play", "wait 1.2");
+    }
+
     public static string Do(params string[] commands)
     {
         var screen = "";

@@ -221,10 +221,4 @@ public class JobTests
         Enumerable.Range(0, page.childCount).Select(page.GetChild).Single(c => c.name == "Test Continue").GetComponent<TestContinue>().Continue();
         Assert.StartsWith("== Game", Do("wait 0.3"));
     }
-
-    static string Play()
-    {
-        StartTutorialSeen();
-        return Do("click Play", "wait 1.2");
-    }
 }

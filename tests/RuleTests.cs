@@ -93,8 +93,8 @@ public class RuleTests
     [Fact]
     public void TheFourthFailGoesStraightToGameOverAndPaysOnce()
     {
-        StartTutorialSeen();
-        Do("click Play", "wait 1.2", "tap", "wait 0.4");
+        Play();
+        Do("tap", "wait 0.4");
         TapOver("Danger");
         for (int i = 0; i < 3; i++)
         {
@@ -140,8 +140,7 @@ public class RuleTests
     [Fact]
     public void AfterASetsLastStageANewSetGoesOnWithTheStageNumber()
     {
-        StartTutorialSeen();
-        Assert.Contains("Title: STAGE 1", Do("click Play", "wait 1.2"));
+        Assert.Contains("Title: STAGE 1", Play());
         LevelManager.currentLevel = UIHandler._Manager._levelManager.totalLevelsHave() - 1;
         UIHandler.Instance.NextStage();
         Assert.Contains("Title: STAGE 21", Do("wait 0.1"));
@@ -152,8 +151,7 @@ public class RuleTests
     [Fact]
     public void ASliceShowsTheColourOfItsStrengthAndItsLevelColourAtOne()
     {
-        StartTutorialSeen();
-        Do("click Play", "wait 1.2");
+        Play();
         var slice = UnityEngine.Object.FindObjectsOfType<OrbitSlice>().Single(s => s.strength == 2);
         var arc = slice.GetComponentInChildren<SpriteRenderer>();
         Assert.Equal(new Color(0.4f, 0.4f, 0.4f), arc.color);

@@ -58,9 +58,8 @@ public class UpgradeHandler : MonoBehaviour
 
     void Awake()
     {
-         // Default length is 20, fewer than the 28 prices, so screens past 19 would index outside
-         // unlocked.
-         unlocked = PlayerPrefsX.GetBoolArray(GameEnums.charactersBought, false, 20);
+         // Default length is the number of prices, so every screen has an owned flag.
+         unlocked = PlayerPrefsX.GetBoolArray(GameEnums.charactersBought, false, prices.Length);
          // Screen 2 is forced owned and saved, so a fresh install always has one usable skin.
          unlocked[2] = true;
          PlayerPrefsX.SetBoolArray(GameEnums.charactersBought, unlocked);

@@ -138,6 +138,7 @@ public class JobTests
         Assert.Contains("Coins: 50", screen);
         Assert.Contains("Play", Buttons(screen));
         Assert.StartsWith("1", PlayerPrefs.GetString(GameEnums.charactersBought));
+        Assert.Contains("Price: 250", Do("scroll Skins 20"));
 
         Assert.Contains("Social Label: SHARE", Do("scroll Skins 3"));
         Assert.Contains("Social", Buttons(Do("click Social", "wait 1.5")));

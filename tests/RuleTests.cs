@@ -78,7 +78,7 @@ public class RuleTests
         var screen = Do("scroll Skins 1", "click Buy");
         Assert.Contains("Coins: 99", screen);
         Assert.Contains("Buy", Buttons(screen));
-        Assert.Equal("00100000000000000000", PlayerPrefs.GetString(GameEnums.charactersBought));
+        Assert.Equal("0010000000000000000000000000", PlayerPrefs.GetString(GameEnums.charactersBought));
     }
 
     [Fact]

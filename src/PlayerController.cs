@@ -66,7 +66,7 @@ public class PlayerController : MonoBehaviour
 
         // Shooting re-captures originalPos, so each return goes to where the dive began, not to
         // the spawn point.
-        if(Input.GetMouseButtonDown(0) && shootAllowed)
+        if(Input.GetMouseButtonDown(0) && shootAllowed && !moveToTarget)
         {
             Shoot();
         }

@@ -50,7 +50,9 @@ public class JobTests
     {
         Assert.Contains("Title: STAGE 1", Play());
         Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<OrbitSlice>().Length);
-        Assert.Contains("Score: 1", Do("tap", "wait 0.4"));
+        // A second tap mid-dive is not a new shot: the ball returns to its ring.
+        Assert.Contains("Score: 1", Do("tap", "wait 0.05", "tap", "wait 0.4"));
+        Assert.Equal(7, Find<PlayerController>("Ball").transform.position.magnitude, 1);
         Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<OrbitSlice>().Length);
         Assert.Contains("Score: 2", Do("tap", "wait 0.4"));
         Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<OrbitSlice>().Length);

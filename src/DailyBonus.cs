@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class DailyBonus : MonoBehaviour
@@ -28,9 +29,9 @@ public class DailyBonus : MonoBehaviour
     public static void StartTimer()
     {
         lasttime = DateTime.Now;
-        // Saved as current-culture text; GetFromLastTimer reads it back with DateTime.Parse under
-        // the same culture.
-        PlayerPrefs.SetString(keyy, lasttime.ToString());
+        // Saved as invariant-culture text, so GetFromLastTimer reads it back whatever the device's
+        // culture is by then.
+        PlayerPrefs.SetString(keyy, lasttime.ToString(CultureInfo.InvariantCulture));
     }
 
     //u may never use this. it only gives aback the timespan which says si u how long it was since the "StartTimer" function was called!
@@ -42,7 +43,7 @@ public class DailyBonus : MonoBehaviour
         {
 
             sp = PlayerPrefs.GetString(keyy);
-            DateTime s1 = DateTime.Parse(sp);
+            DateTime s1 = DateTime.Parse(sp, CultureInfo.InvariantCulture);
             // Local clock gap. It stays zero when no time was ever saved.
             diff = (DateTime.Now - s1);
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -95,6 +96,7 @@ public class JobTests
     [Fact]
     public void DailyBonusPaysOncePerDayAndTheNextDayPaysTheNextAmount()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
         Start();
         var screen = Do("wait 1");
         Assert.Contains("Day 1 Name: TODAY", screen);
@@ -105,15 +107,19 @@ public class JobTests
         Assert.Contains("Coins: 50", screen);
         Assert.EndsWith("Close", Buttons(screen));
         Assert.DoesNotContain("Close", Buttons(Do("wait 1")));
+        // The claim's time is read back under another locale.
+        CultureInfo.CurrentCulture = new CultureInfo("en-US");
+        Assert.True(DailyBonus.GetFromLastTimer() < TimeSpan.FromMinutes(1));
         // Back a few minutes later the same day: no bonus.
-        PlayerPrefs.SetString("DailyCoins", DateTime.Now.AddMinutes(-5).ToString());
+        PlayerPrefs.SetString("DailyCoins", DateTime.Now.AddMinutes(-5).ToString(CultureInfo.InvariantCulture));
         Assert.DoesNotContain("Reward", Start(false) + Do("wait 2"));
 
-        PlayerPrefs.SetString("DailyCoins", DateTime.Now.AddDays(-1).ToString());
+        PlayerPrefs.SetString("DailyCoins", DateTime.Now.AddDays(-1).ToString(CultureInfo.InvariantCulture));
         screen = Start(false) + Do("wait 1");
         Assert.Contains("Day 2 Name: TODAY", screen);
         Assert.Contains("Reward: 60", screen);
         Assert.Contains("Coins: 110", Do("click Claim Bonus", "wait 2"));
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
     }
 
     [Fact]

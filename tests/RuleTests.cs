@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -13,12 +14,12 @@ public class RuleTests
     {
         Clean();
         var paid = new List<int> { DailyBonus.AddDailyCoins() };
-        PlayerPrefs.SetString("DailyCoins", DateTime.Now.AddMinutes(-5).ToString());
+        PlayerPrefs.SetString("DailyCoins", DateTime.Now.AddMinutes(-5).ToString(CultureInfo.InvariantCulture));
         paid.Add(DailyBonus.CheckDailyCoins());
         paid.Add(DailyBonus.AddDailyCoins());
         for (int day = 0; day < 8; day++)
         {
-            PlayerPrefs.SetString("DailyCoins", DateTime.Now.AddDays(day == 1 ? -3 : -1).ToString());
+            PlayerPrefs.SetString("DailyCoins", DateTime.Now.AddDays(day == 1 ? -3 : -1).ToString(CultureInfo.InvariantCulture));
             paid.Add(DailyBonus.AddDailyCoins());
         }
         Assert.Equal(new[] { 50, 0, 0, 60, 70, 80, 90, 100, 100, 100, 0 }, paid);

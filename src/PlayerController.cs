@@ -41,7 +41,7 @@ public class PlayerController : MonoBehaviour
     void Start()
     {
         originalPos = transform.position;
-        targLayer = (LayerMask)LayerMask.NameToLayer("Default");
+        targLayer = LayerMask.NameToLayer("Default");
     }
 
     // Update is called once per frame

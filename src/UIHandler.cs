@@ -274,7 +274,7 @@ public class UIHandler : MonoBehaviour
         startTimer = false;
         Instance.CancelInvoke("Fail");
         if(AdManager.instance)
-            AdManager.instance.ShowRewardedVideo(adu);
+            AdManager.instance.ShowRewardedVideo(RewardedVideoResult);
     }
 
     public void ShowGiftButton(int val)
@@ -444,7 +444,7 @@ public class UIHandler : MonoBehaviour
     /// <summary>
     /// Only a completed ad grants a continue and uses one of the three allowed.
     /// </summary>
-    private void adu(bool result)
+    private void RewardedVideoResult(bool result)
     {
         if (result)
         {

@@ -338,14 +338,14 @@ public class UIHandler : MonoBehaviour
             spawnPos.y = Random.Range(trans.position.y+1.5f, 
             coinEffect.transform.position.y- 1.5f);
 
-            GameObject star = Instantiate(_coin, trans);
+            GameObject coin = Instantiate(_coin, trans);
 
-            star.transform.localScale = Vector3.one;
+            coin.transform.localScale = Vector3.one;
 
-            star.transform.position = trans.position;
+            coin.transform.position = trans.position;
 
-            star.transform.DOMove(spawnPos, 0.3f);
-            star.transform.DOMove(coinStatusPos.position, 0.3f).SetDelay(i*0.1f+0.5f);
+            coin.transform.DOMove(spawnPos, 0.3f);
+            coin.transform.DOMove(coinStatusPos.position, 0.3f).SetDelay(i*0.1f+0.5f);
         }
     }
 

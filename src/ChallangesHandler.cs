@@ -87,10 +87,9 @@ public class ChallangesHandler : MonoBehaviour
     {
         ingameDetail.text = "Survive for " + _challanges[challengeLevel].timeToSurvive + " seconds";
 
-        TimeSpan t = System.TimeSpan.FromSeconds(1);
         // Called once a second by Invoke, so each call removes one second; the challenge completes
         // when the span reaches zero.
-        tsp = tsp.Subtract(t);
+        tsp = tsp.Subtract(TimeSpan.FromSeconds(1));
 
         timerTxt.text = tsp.ToString();
         if (tsp.TotalSeconds <= 0)

@@ -130,8 +130,7 @@ public class DailyBonus : MonoBehaviour
     public static int GetCurrentDay()
     {
         // 0 before any claim; the panel uses it directly as the index of today.
-        int getday = PlayerPrefs.GetInt("DayKey");
-        return getday;
+        return PlayerPrefs.GetInt("DayKey");
     }
 
 }
